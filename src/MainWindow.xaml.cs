@@ -1,0 +1,180 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using Microsoft.Win32;
+
+namespace RSDataBaseNPCEdit
+{
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : Window
+    {
+        private string fileName;
+        /// <summary>
+        /// Never used in the shown code; every handler runs on the UI thread.
+        /// </summary>
+        private object Lock = new object();
+        public MainWindow()
+        {
+            InitializeComponent();
+            Setup();
+        }
+
+        /// <summary>
+        /// Setup the client
+        /// </summary>
+        void Setup()
+        {
+            OpenFileDialog ofd = new OpenFileDialog();
+            ofd.Title = "Choose the database file";
+            ofd.Multiselect = false;
+
+            // The result is ignored, so a cancelled dialog leaves FileName empty and the load call
+            // below throws.
+            ofd.ShowDialog();
+
+            fileName = ofd.FileName;
+
+            //Load the file
+            Service.LoadDatabase(fileName);
+
+            //Popolate lit of NPCs
+            foreach (NPC n in Service.NpcList)
+            {
+                ListViewItem item = new ListViewItem();
+                item.Content = n.id + " - " + n.name;
+                // The id is stored as text; the selection handler parses it back to look up the
+                // NPC.
+                item.Tag = n.id.ToString();
+                NpcList.Items.Add(item);
+            }
+        }
+
+
+        /// <summary>
+        /// Rewrites the whole file from NpcList, not just this entry. An empty or non-numeric field
+        /// throws before anything is written.
+        /// </summary>
+        private void SaveDB_Click(object sender, RoutedEventArgs e)
+        {
+            //find the NPC
+            var npc = Service.FindNPC(int.Parse(Id.Text));
+            //save the changed parameters
+            npc.health = int.Parse(Health.Text);
+            npc.combat = int.Parse(Combat.Text);
+            npc.description = Description.Text;
+            npc.name = Name.Text;
+            //save the database
+            Service.SaveDatabase(fileName);
+        }
+
+        /// <summary>
+        /// Matches on the name now in the box, so renaming first matches the new name instead of
+        /// the old. Changes stay in memory only until a later Save writes the file.
+        /// </summary>
+        private void SaveForAll_Click(object sender, RoutedEventArgs e)
+        {
+            //find the NPC
+            var npc = Service.FindNPC(int.Parse(Id.Text));
+            string npcName = Name.Text;
+            //find the NPC with the same name
+            foreach(var v in Service.NpcList)
+            {
+                //apply the changes
+                if (npcName == v.name)
+                {
+                    v.health = int.Parse(Health.Text);
+                    v.combat = int.Parse(Combat.Text);
+                    v.description = Description.Text;
+                    v.name = Name.Text;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reloads the fields from the in-memory NPC, which already includes any unsaved
+        /// Save-for-all changes.
+        /// </summary>
+        private void Reset_Click(object sender, RoutedEventArgs e)
+        {
+            //Get the NPC information
+            var npc = Service.FindNPC(int.Parse(Id.Text));
+            Name.Text = npc.name;
+            Description.Text = npc.description;
+            Id.Text = npc.id.ToString();
+            Combat.Text = npc.combat.ToString();
+            Health.Text = npc.health.ToString();
+        }
+
+        /// <summary>
+        /// Searches forward from the item after the selection and then wraps to the start. The
+        /// search is case-sensitive and matches either id or name text.
+        /// </summary>
+        private void Search_Click(object sender, RoutedEventArgs e)
+        {
+            //iterate through the NPCs
+            for (int i = NpcList.SelectedIndex + 1; i < NpcList.Items.Count; i++)
+            {
+                //convert to list item
+                ListViewItem itm = NpcList.Items[i] as ListViewItem;
+                //check if this is the one
+                if (itm.Content.ToString().Contains(Search.Text))
+                {
+                    //found it
+                    NpcList.SelectedIndex = i;
+                    NpcList.ScrollIntoView(itm);
+                    return;
+                }
+            }
+
+            //opher way
+            for (int i = 0; i < NpcList.SelectedIndex; i++)
+            {
+                //convert to list item
+                ListViewItem itm = NpcList.Items[i] as ListViewItem;
+                //check if this is the one
+                if (itm.Content.ToString().Contains(Search.Text))
+                {
+                    //found it
+                    NpcList.SelectedIndex = i;
+                    NpcList.ScrollIntoView(itm);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// When SelectedItem becomes null, the cast gives null and .Tag throws.
+        /// </summary>
+        private void NpcList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            //parse the tag
+            var index = int.Parse((NpcList.SelectedItem as ListViewItem).Tag.ToString());
+            var npc = Service.FindNPC(index);
+            Name.Text = npc.name;
+            Description.Text = npc.description;
+            Id.Text = npc.id.ToString();
+            Combat.Text = npc.combat.ToString();
+            Health.Text = npc.health.ToString();
+        }
+
+        /// <summary>
+        /// Enter in the search box repeats the search, so pressing it again finds the next match.
+        /// </summary>
+        private void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            //check for key and if the search is the active
+            if(Search.IsFocused && e.Key == Key.Return)
+            {
+                //start search
+                object s = new object();
+                RoutedEventArgs s2 = new RoutedEventArgs();
+                Search_Click(s, s2);
+            }
+        }
+    }
+}
