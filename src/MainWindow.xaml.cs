@@ -73,14 +73,14 @@ namespace RSDataBaseNPCEdit
         }
 
         /// <summary>
-        /// Matches on the name now in the box, so renaming first matches the new name instead of
-        /// the old. Changes stay in memory only until a later Save writes the file.
+        /// Applies the edits to every NPC that bears the selected NPC's name, then rewrites the
+        /// whole file.
         /// </summary>
         private void SaveForAll_Click(object sender, RoutedEventArgs e)
         {
             //find the NPC
             var npc = Service.FindNPC(int.Parse(Id.Text));
-            string npcName = Name.Text;
+            string npcName = npc.name;
             //find the NPC with the same name
             foreach(var v in Service.NpcList)
             {
@@ -93,11 +93,12 @@ namespace RSDataBaseNPCEdit
                     v.name = Name.Text;
                 }
             }
+            //save the database
+            Service.SaveDatabase(fileName);
         }
 
         /// <summary>
-        /// Reloads the fields from the in-memory NPC, which already includes any unsaved
-        /// Save-for-all changes.
+        /// Reloads the fields from the in-memory NPC.
         /// </summary>
         private void Reset_Click(object sender, RoutedEventArgs e)
         {
