@@ -18,6 +18,9 @@ namespace RSDataBaseNPCEdit
             return fileName;
         }
 
+        private static (int, string, string, int, int, int) Fields(NPC n) =>
+            (n.id, n.name, n.description, n.tilesOccupied, n.combat, n.health);
+
         [Fact]
         public void LoadDatabaseSkipsTheHeaderAndReadsThreeFourAndFiveFields()
         {
@@ -28,15 +31,9 @@ namespace RSDataBaseNPCEdit
                 "7 : Dwarf - A short angry guy : 2 : 10 : 16"));
 
             Assert.Equal(3, Service.NpcList.Count);
-            NPC man = Service.NpcList[0];
-            Assert.Equal((1, "Man", "One of many citizens", 1, 0, 0),
-                (man.id, man.name, man.description, man.tilesOccupied, man.combat, man.health));
-            NPC guard = Service.NpcList[1];
-            Assert.Equal((5, "Guard", "Watches", 1, 21, 0),
-                (guard.id, guard.name, guard.description, guard.tilesOccupied, guard.combat, guard.health));
-            NPC dwarf = Service.NpcList[2];
-            Assert.Equal((7, "Dwarf", "A short angry guy", 2, 10, 16),
-                (dwarf.id, dwarf.name, dwarf.description, dwarf.tilesOccupied, dwarf.combat, dwarf.health));
+            Assert.Equal((1, "Man", "One of many citizens", 1, 0, 0), Fields(Service.NpcList[0]));
+            Assert.Equal((5, "Guard", "Watches", 1, 21, 0), Fields(Service.NpcList[1]));
+            Assert.Equal((7, "Dwarf", "A short angry guy", 2, 10, 16), Fields(Service.NpcList[2]));
         }
 
         [Fact]
@@ -54,9 +51,7 @@ namespace RSDataBaseNPCEdit
             Service.NpcList.Clear();
             Service.LoadDatabase(fileName);
             Assert.Equal(2, Service.NpcList.Count);
-            NPC tall = Service.NpcList[1];
-            Assert.Equal((4, "Goblin", "A tall one", 2, 13, 16),
-                (tall.id, tall.name, tall.description, tall.tilesOccupied, tall.combat, tall.health));
+            Assert.Equal((4, "Goblin", "A tall one", 2, 13, 16), Fields(Service.NpcList[1]));
         }
 
         [Fact]
