@@ -33,9 +33,11 @@ namespace RSDataBaseNPCEdit
             ofd.Title = "Choose the database file";
             ofd.Multiselect = false;
 
-            // The result is ignored, so a cancelled dialog leaves FileName empty and the load call
-            // below throws.
-            ofd.ShowDialog();
+            // A cancelled dialog loads nothing and leaves the list empty.
+            if (ofd.ShowDialog() != true)
+            {
+                return;
+            }
 
             fileName = ofd.FileName;
 
@@ -56,16 +58,20 @@ namespace RSDataBaseNPCEdit
 
 
         /// <summary>
-        /// Rewrites the whole file from NpcList, not just this entry. An empty or non-numeric field
-        /// throws before anything is written.
+        /// Rewrites the whole file from NpcList, not just this entry. An unknown id or a non-numeric
+        /// field is reported and nothing is changed or written.
         /// </summary>
         private void SaveDB_Click(object sender, RoutedEventArgs e)
         {
             //find the NPC
-            var npc = Service.FindNPC(int.Parse(Id.Text));
+            var npc = FindEditedNPC(out int health, out int combat);
+            if (npc == null)
+            {
+                return;
+            }
             //save the changed parameters
-            npc.health = int.Parse(Health.Text);
-            npc.combat = int.Parse(Combat.Text);
+            npc.health = health;
+            npc.combat = combat;
             npc.description = Description.Text;
             npc.name = Name.Text;
             //save the database
@@ -79,7 +85,11 @@ namespace RSDataBaseNPCEdit
         private void SaveForAll_Click(object sender, RoutedEventArgs e)
         {
             //find the NPC
-            var npc = Service.FindNPC(int.Parse(Id.Text));
+            var npc = FindEditedNPC(out int health, out int combat);
+            if (npc == null)
+            {
+                return;
+            }
             string npcName = npc.name;
             //find the NPC with the same name
             foreach(var v in Service.NpcList)
@@ -87,8 +97,8 @@ namespace RSDataBaseNPCEdit
                 //apply the changes
                 if (npcName == v.name)
                 {
-                    v.health = int.Parse(Health.Text);
-                    v.combat = int.Parse(Combat.Text);
+                    v.health = health;
+                    v.combat = combat;
                     v.description = Description.Text;
                     v.name = Name.Text;
                 }
@@ -98,12 +108,37 @@ namespace RSDataBaseNPCEdit
         }
 
         /// <summary>
-        /// Reloads the fields from the in-memory NPC.
+        /// Gives the NPC whose id is in the Id box, with the combat and health boxes parsed, or
+        /// reports the field at fault and gives null.
+        /// </summary>
+        private NPC FindEditedNPC(out int health, out int combat)
+        {
+            health = combat = 0;
+            var npc = int.TryParse(Id.Text, out int id) ? Service.FindNPC(id) : null;
+            if (npc == null)
+            {
+                MessageBox.Show("There is no NPC with the id " + Id.Text + ".");
+                return null;
+            }
+            if (!int.TryParse(Health.Text, out health) || !int.TryParse(Combat.Text, out combat))
+            {
+                MessageBox.Show("Combat and health must be whole numbers.");
+                return null;
+            }
+            return npc;
+        }
+
+        /// <summary>
+        /// Reloads the fields from the in-memory NPC; an unknown id leaves them as they are.
         /// </summary>
         private void Reset_Click(object sender, RoutedEventArgs e)
         {
             //Get the NPC information
-            var npc = Service.FindNPC(int.Parse(Id.Text));
+            var npc = int.TryParse(Id.Text, out int id) ? Service.FindNPC(id) : null;
+            if (npc == null)
+            {
+                return;
+            }
             Name.Text = npc.name;
             Description.Text = npc.description;
             Id.Text = npc.id.ToString();
@@ -149,10 +184,14 @@ namespace RSDataBaseNPCEdit
         }
 
         /// <summary>
-        /// When SelectedItem becomes null, the cast gives null and .Tag throws.
+        /// Shows the selected NPC's fields; a cleared selection leaves them as they are.
         /// </summary>
         private void NpcList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (NpcList.SelectedItem == null)
+            {
+                return;
+            }
             //parse the tag
             var index = int.Parse((NpcList.SelectedItem as ListViewItem).Tag.ToString());
             var npc = Service.FindNPC(index);

@@ -23,38 +23,36 @@ namespace RSDataBaseNPCEdit
             // Never set to true, so the loop runs until ReadLine returns null at end of file.
             bool first = false;
             string line = "";
-            StreamReader sr = new StreamReader(FileName);
+            // The file is read whole and closed at once, so a line that fails to parse leaves it closed.
+            StringReader sr = new StringReader(File.ReadAllText(FileName));
             line = sr.ReadLine();
             //read the file
             while (!first && line != null)
             {
                 //split the line between id and text
                 var arr = line.Trim().Split(':');
-                // Skips any line whose first field is "Id" once spaces are removed, so the header
-                // written by SaveDatabase is skipped on reload.
+                // Skips blank lines and any line whose first field is "Id" once spaces are removed,
+                // so the header written by SaveDatabase is skipped on reload.
                 arr[0] = arr[0].Replace(" ", "");
                 //check if the line is not the one with the ids
-                if (arr[0] != "Id")
+                if (arr[0] != "Id" && !string.IsNullOrWhiteSpace(line))
                 {
                     //create the new npc
                     NPC n = new NPC();
                     //parse the id
                     arr[0] = arr[0].Replace(" ", "");
-                    // int.Parse throws on a blank line or a non-numeric id, which stops the whole
-                    // load.
+                    // int.Parse throws on a non-numeric id, which stops the whole load.
                     n.id = int.Parse(arr[0]);
                     //split name and descript
                     var arr2 = arr[1].Split('-');
                     // A line with no '-' in the second field gives arr2 a single element and
-                    // arr2[1] throws; a '-' inside the name moves text after it into the
-                    // description, and only the part up to the next '-' is kept.
+                    // arr2[1] throws. SaveDatabase escapes '-' and ':' in the name and description,
+                    // so only the separators are split on; the text is unescaped here.
                     arr2[0] = arr2[0].Trim();
                     arr2[1] = arr2[1].Trim();
                     //save the name and description
-                    n.name = arr2[0];
-                    // A ':' inside the name or description shifts every later field by one
-                    // position.
-                    n.description = arr2[1];
+                    n.name = Uri.UnescapeDataString(arr2[0]);
+                    n.description = Uri.UnescapeDataString(arr2[1]);
                     //parse tiles occupied
                     arr[2] = arr[2].Replace(" ", "");
                     // Lines with fewer than three ':'-separated fields throw here; combat and
@@ -84,7 +82,7 @@ namespace RSDataBaseNPCEdit
                 //next line
                 line = sr.ReadLine();
             }
-            //close filestream
+            //close the reader
             sr.Close();
         }
 
@@ -103,16 +101,24 @@ namespace RSDataBaseNPCEdit
             foreach (var i in NpcList)
             {
                 //write the npc
-                sw.WriteLine(i.id + " : " + i.name + " - " + i.description + " : " + i.tilesOccupied + " : " + i.combat + " : " + i.health);
+                sw.WriteLine(i.id + " : " + Escape(i.name) + " - " + Escape(i.description) + " : " + i.tilesOccupied + " : " + i.combat + " : " + i.health);
             }
             //close the streamwriter
             sw.Close();
         }
 
+        /// <summary>
+        /// Writes '%', '-' and ':' as %25, %2D and %3A, so that LoadDatabase splits only on the
+        /// separators and unescapes the text back.
+        /// </summary>
+        private static string Escape(string text)
+        {
+            return text.Replace("%", "%25").Replace("-", "%2D").Replace(":", "%3A");
+        }
+
 
         /// <summary>
-        /// Linear search that returns the first NPC with the id, or null when there is none;
-        /// callers here dereference the result without checking.
+        /// Linear search that returns the first NPC with the id, or null when there is none.
         /// </summary>
         public static NPC FindNPC(int id)
         {

@@ -42,16 +42,19 @@ namespace RSDataBaseNPCEdit
             Service.NpcList.Clear();
             Service.NpcList.Add(new NPC { id = 3, name = "Goblin", description = "An ugly green creature", tilesOccupied = 1, combat = 5, health = 5 });
             Service.NpcList.Add(new NPC { id = 4, name = "Goblin", description = "A tall one", tilesOccupied = 2, combat = 13, health = 16 });
+            Service.NpcList.Add(new NPC { id = 6, name = "Half-orc", description = "Odds 1:2 - 50%", tilesOccupied = 1, combat = 3, health = 4 });
             string fileName = WriteDatabase();
 
             Service.SaveDatabase(fileName);
 
-            Assert.Equal(new[] { Header, "3 : Goblin - An ugly green creature : 1 : 5 : 5", "4 : Goblin - A tall one : 2 : 13 : 16" },
+            Assert.Equal(new[] { Header, "3 : Goblin - An ugly green creature : 1 : 5 : 5", "4 : Goblin - A tall one : 2 : 13 : 16",
+                "6 : Half%2Dorc - Odds 1%3A2 %2D 50%25 : 1 : 3 : 4" },
                 File.ReadAllLines(fileName));
             Service.NpcList.Clear();
             Service.LoadDatabase(fileName);
-            Assert.Equal(2, Service.NpcList.Count);
+            Assert.Equal(3, Service.NpcList.Count);
             Assert.Equal((4, "Goblin", "A tall one", 2, 13, 16), Fields(Service.NpcList[1]));
+            Assert.Equal((6, "Half-orc", "Odds 1:2 - 50%", 1, 3, 4), Fields(Service.NpcList[2]));
         }
 
         [Fact]
