@@ -211,9 +211,7 @@ namespace RSDataBaseNPCEdit
             if(Search.IsFocused && e.Key == Key.Return)
             {
                 //start search
-                object s = new object();
-                RoutedEventArgs s2 = new RoutedEventArgs();
-                Search_Click(s, s2);
+                Search_Click(sender, e);
             }
         }
     }
