@@ -20,19 +20,17 @@ namespace RSDataBaseNPCEdit
         /// <param name="FileName"></param>
         public static void LoadDatabase(string FileName)
         {
-            // Never set to true, so the loop runs until ReadLine returns null at end of file.
-            bool first = false;
             string line = "";
             // The file is read whole and closed at once, so a line that fails to parse leaves it closed.
             StringReader sr = new StringReader(File.ReadAllText(FileName));
             line = sr.ReadLine();
             //read the file
-            while (!first && line != null)
+            while (line != null)
             {
                 //split the line between id and text
                 var arr = line.Trim().Split(':');
-                // Skips blank lines and any line whose first field is "Id" once spaces are removed,
-                // so the header written by SaveDatabase is skipped on reload.
+                // Skips any line whose first field is "Id" once spaces are removed, so the header
+                // written by SaveDatabase is skipped on reload.
                 arr[0] = arr[0].Replace(" ", "");
                 //check if the line is not the one with the ids
                 if (arr[0] != "Id" && !string.IsNullOrWhiteSpace(line))
@@ -40,7 +38,6 @@ namespace RSDataBaseNPCEdit
                     //create the new npc
                     NPC n = new NPC();
                     //parse the id
-                    arr[0] = arr[0].Replace(" ", "");
                     // int.Parse throws on a non-numeric id, which stops the whole load.
                     n.id = int.Parse(arr[0]);
                     //split name and descript
