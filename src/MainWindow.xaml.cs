@@ -193,8 +193,8 @@ namespace RSDataBaseNPCEdit
                 return;
             }
             //parse the tag
-            var index = int.Parse((NpcList.SelectedItem as ListViewItem).Tag.ToString());
-            var npc = Service.FindNPC(index);
+            var id = int.Parse((NpcList.SelectedItem as ListViewItem).Tag.ToString());
+            var npc = Service.FindNPC(id);
             Name.Text = npc.name;
             Description.Text = npc.description;
             Id.Text = npc.id.ToString();
