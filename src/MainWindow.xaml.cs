@@ -58,8 +58,8 @@ namespace RSDataBaseNPCEdit
 
 
         /// <summary>
-        /// Rewrites the whole file from NpcList, not just this entry. An unknown id or a non-numeric
-        /// field is reported and nothing is changed or written.
+        /// Rewrites the whole file from NpcList, not just this entry. An empty or non-numeric field
+        /// is reported, as is an unknown id, and nothing is changed or written.
         /// </summary>
         private void SaveDB_Click(object sender, RoutedEventArgs e)
         {

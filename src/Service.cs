@@ -115,7 +115,8 @@ namespace RSDataBaseNPCEdit
 
 
         /// <summary>
-        /// Linear search that returns the first NPC with the id, or null when there is none.
+        /// Linear search that returns the first NPC with the id, or null when there is none;
+        /// only the selection handler, whose ids come from the loaded list, uses it unchecked.
         /// </summary>
         public static NPC FindNPC(int id)
         {
